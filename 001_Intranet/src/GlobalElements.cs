@@ -224,7 +224,7 @@ namespace Intranet
             {
                 intentandoGeolocalizar = true;
                 string apiKey = "GOOGLE_MAPS_API_KEY_PLACEHOLDER";
-                var xdoc = XDocument.Load("https://maps.googleapis.com/maps/api/geocode/xml?latlng=" + latitud.ToString().Replace(",", ".") + "," + longitud.ToString().Replace(",", ".") + "&sensor=false&region=es&key=" + apiKey);
+                var xdoc = XDocument.Load(Entornos.URL_GEOCODING + "?latlng=" + latitud.ToString().Replace(",", ".") + "," + longitud.ToString().Replace(",", ".") + "&sensor=false&region=es&key=" + apiKey);
                 var result = xdoc.Element("GeocodeResponse").Element("result");
                 if (result != null)
                 {

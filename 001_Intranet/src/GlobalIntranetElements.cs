@@ -43,5 +43,6 @@ namespace Intranet
         public const string URL_HOST = "company-portal.example";
         public const string URL_HOST_FULL = "https://www.company-portal.example";
         public const string URL_TIENDAS = "https://www.company-portal.example/tu-compania/quienes-somos/nuestras-tiendas";
+        public static string URL_GEOCODING = "https://maps.googleapis.com/maps/api/geocode/xml";
     }
 }
