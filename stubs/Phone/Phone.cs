@@ -184,8 +184,10 @@ namespace Phone
                 top.SendAppearing();
             }
             // The web view renderer: a web view on screen loads its source, and again each time it changes.
-            foreach (var webView in Views(top).OfType<WebView>().Where(rendered.Add))
+            foreach (var webView in Views(top).OfType<WebView>().ToList())
             {
+                if (!rendered.Add(webView))
+                    continue;
                 webView.PropertyChanged += (sender, e) =>
                 {
                     if (e.PropertyName == WebView.SourceProperty.PropertyName)
