@@ -209,7 +209,7 @@ namespace Intranet
                 GlobalElements.printDebugTrace("Last GPS: " + UserLatitude + ", " + UserLongitude);
 
                 // position from GPS
-                var position = await locator.GetPositionAsync(TimeSpan.FromTicks(10000), null, true);
+                var position = await locator.GetPositionAsync(TimeSpan.FromMilliseconds(10000), null, true);
                 UserLatitude = position.Latitude;
                 UserLongitude = position.Longitude;
                 obtenerInformacionUbicacion(UserLatitude, UserLongitude);

@@ -1,4 +1,4 @@
-// Stand-in for Plugin.Geolocator: the phone's GPS. Location is off until the stand-in phone gives it a fix.
+// Stand-in for Plugin.Geolocator: the phone's GPS. Location is off until the stand-in phone gives it a position.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -13,8 +13,24 @@ namespace Plugin.Geolocator
 
     public class Geolocator
     {
-        /// <summary>The phone's fix, both last known and current; null while location is off.</summary>
-        public Position Fix { get; set; }
+        /// <summary>How long the GPS takes to fix a position; a request with a shorter timeout times out.</summary>
+        public static readonly TimeSpan TimeToFix = TimeSpan.FromSeconds(1);
+
+        Position fix, lastKnown;
+
+        /// <summary>
+        /// Where the phone is; null while location is off. Location just turned on has no last known
+        /// position until the GPS fixes one; while it is on, the last known position follows the phone.
+        /// </summary>
+        public Position Fix
+        {
+            get => fix;
+            set
+            {
+                lastKnown = fix == null ? null : value;
+                fix = value;
+            }
+        }
 
         public bool IsGeolocationAvailable => true;
         public bool IsGeolocationEnabled => Fix != null;
@@ -23,9 +39,15 @@ namespace Plugin.Geolocator
 
         public Task<bool> StopListeningAsync() => Task.FromResult(true);
 
-        public Task<Position> GetLastKnownLocationAsync() => Task.FromResult(Fix);
+        public Task<Position> GetLastKnownLocationAsync() => Task.FromResult(lastKnown);
 
-        public Task<Position> GetPositionAsync(TimeSpan? timeout = null, CancellationToken? token = null, bool includeHeading = false) => Task.FromResult(Fix);
+        public Task<Position> GetPositionAsync(TimeSpan? timeout = null, CancellationToken? token = null, bool includeHeading = false)
+        {
+            if (timeout < TimeToFix)
+                return Task.FromCanceled<Position>(new CancellationToken(true));
+            lastKnown = Fix;
+            return Task.FromResult(Fix);
+        }
     }
 
     public static class CrossGeolocator
