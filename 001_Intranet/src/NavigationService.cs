@@ -62,7 +62,7 @@ namespace Intranet
             Page pLast = Application.Current.MainPage.Navigation.NavigationStack[rs - 1];
             if (newPage != null)
             {
-                Application.Current.MainPage.Navigation.PushAsync(newPage);
+                Application.Current.MainPage.Navigation.InsertPageBefore(newPage, pLast);
             }
 
 
@@ -98,7 +98,7 @@ namespace Intranet
             var newPage = Activator.CreateInstance(_viewModelRouting[typeof(TDestinationViewModel)], navigationContext) as Page;
             if (newPage != null)
             {
-                Application.Current.MainPage.Navigation.PushAsync(newPage);
+                Application.Current.MainPage.Navigation.PushModalAsync(newPage);
             }
         }
         public void PushModalAsync(Page page)

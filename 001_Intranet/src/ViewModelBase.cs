@@ -18,9 +18,8 @@ namespace Intranet
             {
                 _isBusy = value;
                 _isFree = !value;
-                // Only the property that was set is announced; bindings to the opposite one get no
-                // notification.
                 RaisePropertyChanged();
+                RaisePropertyChanged(nameof(IsFree));
             }
         }
 
@@ -32,6 +31,7 @@ namespace Intranet
                 _isFree = value;
                 _isBusy = !value;
                 RaisePropertyChanged();
+                RaisePropertyChanged(nameof(IsBusy));
             }
         }
 
