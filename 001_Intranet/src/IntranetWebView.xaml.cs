@@ -175,7 +175,7 @@ namespace Intranet
             {
                 string file = e.Url.Replace(Entornos.URL_HOST_FULL, "");
                 string login = GlobalElements.EncodingUser();
-                string destination = file != "" ? "&destination=" + file : "";
+                string destination = file != "" ? "&destination=" + Uri.EscapeDataString(file) : "";
 
                 string url = Entornos.URL_LOGIN + "&login=" + login + destination;
 

@@ -42,7 +42,7 @@ namespace Intranet.Tests
         public void DocumentsOpenInTheBrowserWithTheLogin()
         {
             string output = phone.Start(Login + "link " + Home + "/zena/documents/nomina.pdf\n");
-            Assert.Contains("browser opens: " + LoginUrl + "&destination=/zena/documents/nomina.pdf\n== IntranetWebView\nweb view: " + LoginUrl + "&IdDispositivo=", output);
+            Assert.Contains("browser opens: " + LoginUrl + "&destination=%2Fzena%2Fdocuments%2Fnomina.pdf\n== IntranetWebView\nweb view: " + LoginUrl + "&IdDispositivo=", output);
         }
 
         [Fact]
