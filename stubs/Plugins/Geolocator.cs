@@ -1,4 +1,4 @@
-// Stand-in for Plugin.Geolocator: the phone's GPS. Location is off until the stand-in phone gives it a position.
+// Stand-in for Plugin.Geolocator: the phone's GPS. Location is off until the stand-in phone gives it a fix.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -14,7 +14,7 @@ namespace Plugin.Geolocator
     public class Geolocator
     {
         /// <summary>How long the GPS takes to fix a position; a request with a shorter timeout times out.</summary>
-        public static readonly TimeSpan TimeToFix = TimeSpan.FromSeconds(1);
+        static readonly TimeSpan TimeToFix = TimeSpan.FromSeconds(1);
 
         Position fix, lastKnown;
 
