@@ -107,7 +107,7 @@ namespace Intranet
         {
             GlobalElements.printDebugTrace(e.Url);
 
-            if (!e.Url.StartsWith("https://www.company-portal.example"))
+            if (!e.Url.StartsWith(Entornos.URL_HOST_FULL))
             {
                 e.Cancel = true;
                 GlobalElements.OpenURL(e.Url);
