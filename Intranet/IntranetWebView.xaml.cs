@@ -21,7 +21,7 @@ namespace Intranet
             NavigationPage.SetHasNavigationBar(this, false);
 
             WvInterno.Navigating += WebOnNavigatingAsync;
-            WvInterno.Navigated += WebOnNavigatedAsync;
+            WvInterno.Navigated += WebOnNavigated;
 
             setMarginForIPhoneX();
 
@@ -81,7 +81,7 @@ namespace Intranet
             base.OnDisappearing();
         }
 
-        private void WebOnNavigatedAsync(object sender, WebNavigatedEventArgs e)
+        private void WebOnNavigated(object sender, WebNavigatedEventArgs e)
         {
             GlobalElements.printDebugTrace(e.Url);
 
