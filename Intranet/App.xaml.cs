@@ -46,10 +46,7 @@ namespace Intranet
         }
 
         public static void setInicioView() {
-            var ViewInicio = new InicioView();
-            // This is a local variable, so App.inicioPage keeps its previous value.
-            NavigationPage inicioPage = new NavigationPage(ViewInicio);
-            App.Current.MainPage = inicioPage;
+            App.Current.MainPage = new NavigationPage(new InicioView());
         }
 
         protected override void OnStart()
