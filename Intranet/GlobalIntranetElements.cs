@@ -11,7 +11,6 @@ namespace Intranet
 
     public interface IEncriptacion
     {
-        // Method signatures:
         string Encrypt(string textToEncrypt, string encryptionPassword);
         string Decrypt(string encryptedText, string encryptionPassword);
     }

@@ -43,8 +43,8 @@ namespace Intranet
 
         internal async void Login()
         {
-            if (IsBusy) return; // early return
-            IsBusy = true;      // mark the operation in progress
+            if (IsBusy) return;
+            IsBusy = true;
 
             Validacion _validacion = new Validacion();
             if (tbCorreo.Text != null)
@@ -94,7 +94,7 @@ namespace Intranet
                 inicioViewModel.goToView();
             }
 
-            IsBusy = false; // mark the operation completed
+            IsBusy = false;
         }
 
         internal async void RecordarPassword()
